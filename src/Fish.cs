@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class Fish : MonoBehaviour {
+
+	public Rigidbody2D rb;
+	public float angleMultiplier;
+
+	private void Update () 
+	{
+
+		transform.localEulerAngles = new Vector3(transform.localPosition.x, transform.localPosition.y, rb.velocity.y * angleMultiplier);
+
+	}
+
+}
