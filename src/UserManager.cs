@@ -41,6 +41,7 @@ public class UserManager : MonoBehaviour {
         // Listen to both request success and fail events
         TwitterManager.requestDidFinishEvent += requestDidFinishEvent;
         TwitterManager.requestDidFailEvent += requestDidFailEvent;
+        GameCenterManager.scoreLoadedEvent += ScoreLoaded;
 
     }
 
@@ -53,6 +54,7 @@ public class UserManager : MonoBehaviour {
 
         TwitterManager.requestDidFinishEvent -= requestDidFinishEvent;
         TwitterManager.requestDidFailEvent -= requestDidFailEvent;
+        GameCenterManager.scoreLoadedEvent -= ScoreLoaded;
 
     }
 
@@ -228,12 +230,12 @@ public class UserManager : MonoBehaviour {
 
     public void HideBanner()
     {
-
+        AdMobAndroid.hideBanner(true);
     }
 
     public void ShowBanner()
     {
-
+        AdMobAndroid.hideBanner(false);
     }
 
     

@@ -1,0 +1,8 @@
+public enum GameState
+{
+    inMenu,
+    waitingForStart,
+    inGame,
+    paused,
+    gameOver
+}
