@@ -23,6 +23,7 @@ public class GameTests : IDisposable
     public void Dispose()
     {
         Console.SetOut(console);
+        if (Directory.Exists(Application.persistentDataPath)) Directory.Delete(Application.persistentDataPath, true);
     }
 
     static void Do(params string[] lines)
