@@ -314,14 +314,14 @@ namespace UnityEngine
         {
             Input.Next();
             Time.now += Time.deltaTime;
-            foreach (var b in Live())
+            foreach (var b in Active<MonoBehaviour>())
                 if (!b.started && b.enabledState)
                 {
                     b.started = true;
                     var routine = Call(b, "Start") as IEnumerator;
                     if (routine != null) b.StartCoroutine(routine);
                 }
-            foreach (var b in Live())
+            foreach (var b in Active<MonoBehaviour>())
                 if (b.enabled && b.enabledState) Call(b, "Update");
             foreach (var t in timers.ToList())
                 if (t.Item3 <= Time.now + 1e-6)
@@ -330,12 +330,12 @@ namespace UnityEngine
                     if (t.Item1.gameObject.activeInHierarchy) Call(t.Item1, t.Item2);
                 }
             Resume(false);
-            foreach (var rb in objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody2D>()).ToList())
+            foreach (var rb in Active<Rigidbody2D>())
             {
                 rb.velocity += new Vector2(0f, -9.81f * rb.gravityScale * Time.deltaTime);
                 rb.transform.position += (Vector3)(rb.velocity * Time.deltaTime);
             }
-            foreach (var b in Live())
+            foreach (var b in Active<MonoBehaviour>())
                 if (b.enabledState) Call(b, "OnGUI");
             Resume(true);
             foreach (var o in doomed.ToList())
@@ -351,9 +351,10 @@ namespace UnityEngine
             doomed.Clear();
         }
 
-        static List<MonoBehaviour> Live()
+        /// The components of that type on the objects active in the hierarchy now.
+        internal static List<T> Active<T>()
         {
-            return objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
+            return objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToList();
         }
 
         static void Kill(GameObject g)

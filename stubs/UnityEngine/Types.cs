@@ -297,8 +297,7 @@ namespace UnityEngine
     {
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius)
         {
-            return Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider2D>())
-                .Where(c => c.enabled && ((Vector2)c.transform.position - point).magnitude <= radius).ToArray();
+            return Engine.Active<Collider2D>().Where(c => c.enabled && ((Vector2)c.transform.position - point).magnitude <= radius).ToArray();
         }
     }
 
