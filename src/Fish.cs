@@ -8,7 +8,7 @@ public class Fish : MonoBehaviour {
 	private void Update () 
 	{
 
-		transform.localEulerAngles = new Vector3(transform.localPosition.x, transform.localPosition.y, rb.velocity.y * angleMultiplier);
+		transform.localEulerAngles = new Vector3(transform.localEulerAngles.x, transform.localEulerAngles.y, rb.velocity.y * angleMultiplier);
 
 	}
 

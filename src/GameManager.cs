@@ -103,12 +103,12 @@ public class GameManager : MonoBehaviour {
 			userManager.Rate();	
 		}
 		
-		if (score >= 50 && userManager.highscore < 50)
+		else if (score >= 50 && userManager.highscore < 50)
 		{	
 			userManager.Rate();	
 		}
 		
-		if (score >= 100 && userManager.highscore < 100)
+		else if (score >= 100 && userManager.highscore < 100)
 		{	
 			userManager.Rate();	
 		}

@@ -26,6 +26,11 @@ public class ViewSplash : View
 		// Nothing here disables them again.
 		GPGManager.authenticationSucceededEvent += authenticationSucceededEvent;	
 	}
+
+	void OnDestroy()
+	{
+		GPGManager.authenticationSucceededEvent -= authenticationSucceededEvent;
+	}
 	
 	private void authenticationSucceededEvent(string param)
 	{

@@ -74,6 +74,20 @@ public class GameTests : IDisposable
     }
 
     [Fact]
+    public void AFailedSignupSavesNoNameAndTheNextLaunchSignsUpAgain()
+    {
+        Parse.ParseUser.offline = true;
+        Do("wait 0.1");
+        Parse.ParseUser.offline = false;
+        Assert.Equal(1, Count("RRT signup failed"));
+        Assert.False(PlayerPrefs.HasKey("rrtUsername"));
+        Host.Build();
+        Do("wait 0.1");
+        Assert.Equal(1, Count("Parse: signed up"));
+        Assert.True(PlayerPrefs.HasKey("rrtUsername"));
+    }
+
+    [Fact]
     public void RRTManagerSaysWhichParseSettingIsMissing()
     {
         new GameObject("alone").AddComponent<RRT.RRTManager>();

@@ -1,6 +1,7 @@
 using UnityEngine;
 using Parse;
 using System;
+using System.Collections;
 using System.Threading.Tasks;
 using System.Security.Cryptography;
 
@@ -34,13 +35,12 @@ namespace RRT
 		private void Start()
 		{
 			PlayerPrefs.SetInt("rrtLaunches", PlayerPrefs.GetInt("rrtLaunches") + 1);
-			// The counter is incremented before the check and GetInt returns 0 when the key is
-			// absent, so only the very first launch signs up.
-			if (PlayerPrefs.GetInt("rrtLaunches") != 1) return;
-			SignUpUser();
+			// The name is saved only once a signup has succeeded, so a launch signs up until one has.
+			if (PlayerPrefs.HasKey("rrtUsername")) return;
+			StartCoroutine(SignUpUser());
 		}
 
-		private void SignUpUser()
+		private IEnumerator SignUpUser()
 		{
 			// The random part is a signed 32-bit value and may be negative, giving names like
 			// "time_-12345".
@@ -57,8 +57,13 @@ namespace RRT
 			_user["language"] = Application.systemLanguage.ToString();
 
 			Task _signUpTask = _user.SignUpAsync();
+			while (!_signUpTask.IsCompleted) yield return null;
 
-			// The name is stored as soon as signup starts, without waiting for the task to finish.
+			if (_signUpTask.IsFaulted || _signUpTask.IsCanceled)
+			{
+				Debug.LogError("RRT signup failed: " + _signUpTask.Exception);
+				yield break;
+			}
 			PlayerPrefs.SetString("rrtUsername", _username);
 
 		}

@@ -361,7 +361,11 @@ namespace UnityEngine
         {
             if (g.destroyed) return;
             foreach (Transform t in g.transform) Kill(t.gameObject);
-            foreach (var b in g.components.OfType<MonoBehaviour>()) Switch(b, false);
+            foreach (var b in g.components.OfType<MonoBehaviour>())
+            {
+                Switch(b, false);
+                if (b.awoken) Call(b, "OnDestroy");
+            }
             g.destroyed = true;
             g.transform.SetParent(null);
             objects.Remove(g);

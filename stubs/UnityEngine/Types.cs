@@ -127,6 +127,11 @@ namespace UnityEngine
             return Values.TryGetValue(key, out value) ? int.Parse(value) : defaultValue;
         }
 
+        public static bool HasKey(string key)
+        {
+            return Values.ContainsKey(key);
+        }
+
         public static void SetInt(string key, int value)
         {
             SetString(key, value.ToString());
