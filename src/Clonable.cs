@@ -28,7 +28,7 @@ public class Clonable : MonoBehaviour {
         if (GetComponent<SpriteRenderer>() != null) 
         {
 
-            SpriteRenderer sr = GetComponent<SpriteRenderer>() as SpriteRenderer;
+            SpriteRenderer sr = GetComponent<SpriteRenderer>();
             go.transform.localPosition += new Vector3((transform.localScale.x * sr.sprite.texture.width * spriteSizeMultiplier), 0f, 0f);
         }
         else
