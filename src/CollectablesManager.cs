@@ -17,8 +17,7 @@ public class CollectablesManager : MonoBehaviour {
 
             if (index == spawnPlaces[i])
             {
-                sprite = collectables[i];
-                return sprite;
+                return collectables[i];
             }
 
         }
